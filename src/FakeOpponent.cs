@@ -7,8 +7,8 @@ public class FakeOpponent : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        // Any type other than MELEE spawns the ranged enemy.
-        if (_Type == BEHAVIOURTYPE.MELEE)
+        // Any type other than CAC spawns the ranged enemy.
+        if (_Type == BEHAVIOURTYPE.CAC)
         {
             // The enemy is placed at y = 0 and takes this object's parent, so ChangeRoom counts it
             // among the room's enemies.
