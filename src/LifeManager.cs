@@ -356,8 +356,10 @@ public class LifeManager: MonoBehaviour {
 	{
 		// Si Le monstre a la chance de le faire
 		if (Random.Range(0, 100) < CharacterStats._Stats._KOChance)
+		{
 			_Life = 0f;
-        PlaySound._PlaySound.PlayOneSound("ko");
+			PlaySound._PlaySound.PlayOneSound("ko");
+		}
     }
 
 	#endregion

@@ -14,6 +14,7 @@ public class TranslateCamera: MonoBehaviour {
 
 	public void GoToObject(Transform _Target)
 	{
+		StartCoroutine(TranslationCamera(_Target));
 	}
 
 	IEnumerator TranslationCamera(Transform _Target)
