@@ -58,8 +58,8 @@ public static class Game
 
     /// <summary>
     /// Clicks the object at a path from a root, e.g. "Inventory/Altar/2/3", and runs the frame that
-    /// the click falls in. A Button that is not interactable ignores it. False where there is no
-    /// such object.
+    /// the click falls in. A Button that is not interactable, or on a hidden Canvas, ignores it.
+    /// False where there is no such object.
     /// </summary>
     public static bool Click(string path)
     {
@@ -70,8 +70,13 @@ public static class Game
         {
             return false;
         }
+        bool shown = true;
+        for (Transform t = target; t != null; t = t.parent)
+        {
+            shown &= t.GetComponent<Canvas>() == null || t.GetComponent<Canvas>().enabled;
+        }
         Button button = target.GetComponent<Button>();
-        if (button != null && button.interactable)
+        if (button != null && button.interactable && shown)
         {
             button.onClick();
         }
