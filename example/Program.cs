@@ -97,13 +97,21 @@ public static class Program
         Console.WriteLine("Altar rows: " + string.Join("  ", altar.Rows.Select((row, r) =>
             r + ":[" + string.Join(" ", row._Buttons.Select(b => b.Value)) + "]=" + altar.transform.GetChild(r).GetChild(6).GetComponent<Text>().text))
             + ", active row " + altar.ActiveRow);
+        Animator animator = player.transform.GetComponentInChildren<Animator>();
         Console.WriteLine("Weapon " + CharacterStats._Stats._WeaponType + ", player at " + player.transform.position
-            + " life " + player.GetComponent<LifeManager>()._Life + ", camera at " + Camera.main.transform.position);
+            + " life " + player.GetComponent<LifeManager>()._Life + (animator.GetBool("Walk") ? " walking" : "")
+            + (animator.GetBool("Droite") ? " right" : "") + ", camera at " + Camera.main.transform.position);
         Transform group = rooms._RoomContainer.transform.GetChild(rooms._RoomIndex).GetChild(1);
         Console.WriteLine("Monsters in room " + rooms._RoomIndex + ": " + string.Join(", ", group.Cast<Transform>().Select(m =>
-            m.name + " at " + m.position + (m.GetComponent<LifeManager>() == null ? "" : " life " + m.GetComponent<LifeManager>()._Life))));
+            m.name + " at " + m.position + (m.GetComponent<LifeManager>() == null ? "" : " life " + m.GetComponent<LifeManager>()._Life)
+            + (m.GetComponentInChildren<SpriteRenderer>()?.color.Equals(Color.red) == true ? " red" : "")
+            + (m.GetComponent<OpponentBehaviour>()?.Stunned == true ? " stunned" : ""))));
+        Console.WriteLine("Flying: " + string.Join(", ", Object.FindObjectsOfType<ProjectileBehaviour>().Select(p => p.transform)
+            .Union(Object.FindObjectsOfType<WeaponBehaviour>().Select(w => w.transform)).Select(t => t.name + " at " + t.position)));
         Console.WriteLine("Loot: " + string.Join(", ", Object.FindObjectsOfType<LootBehaviour>().Select(l => "item " + l.name + " at " + l.transform.position)));
-        Console.WriteLine("Sounds: " + string.Join(" ", AudioSource.played.Select(s => s.Replace("SND_", "").Replace(" (1)", ""))));
+        PlaySound sounds = Object.FindObjectOfType<PlaySound>();
+        Console.WriteLine("Sounds: " + string.Join(" ", AudioSource.played.Select(s => s.Replace("SND_", "").Replace(" (1)", "")))
+            + " | zombie volume " + sounds._Zombie.volume + ", poulpe volume " + sounds._Poulpe.volume);
         AudioSource.played.Clear();
     }
 
