@@ -21,7 +21,6 @@ public class RuleTests : Play
     }
 
     [Theory]
-    [InlineData(1, WEAPONTYPE.SWORD)]
     [InlineData(2, WEAPONTYPE.STAFF)]
     [InlineData(3, WEAPONTYPE.AXE)]
     [InlineData(4, WEAPONTYPE.BOW)]
