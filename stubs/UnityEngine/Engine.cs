@@ -301,13 +301,15 @@ namespace UnityEngine
 
         /// <summary>
         /// Copies the tree and the public fields of every component, as the engine copies serialized
-        /// fields; references inside the copied tree point at the copies. Then wakes the copies.
+        /// fields; references inside the copied tree point at the copies. Then wakes the copies where
+        /// they stand.
         /// </summary>
-        internal static GameObject Clone(GameObject original)
+        internal static GameObject Clone(GameObject original, Vector3 position)
         {
             Dictionary<Object, Object> copies = new Dictionary<Object, Object>();
             GameObject clone = CloneTree(original, null, copies);
             clone.name = original.name + "(Clone)";
+            clone.transform.position = position;
             foreach (KeyValuePair<Object, Object> pair in copies)
             {
                 if (pair.Key is Component from && !(from is Transform))

@@ -47,9 +47,7 @@ namespace UnityEngine
         /// </summary>
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject clone = Engine.Clone((GameObject)original);
-            clone.transform.position = position;
-            return clone;
+            return Engine.Clone((GameObject)original, position);
         }
 
         public static void Destroy(Object obj, float t = 0f)
