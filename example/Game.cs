@@ -73,7 +73,8 @@ public static class Game
         bool shown = true;
         for (Transform t = target; t != null; t = t.parent)
         {
-            shown &= t.GetComponent<Canvas>() == null || t.GetComponent<Canvas>().enabled;
+            Canvas canvas = t.GetComponent<Canvas>();
+            shown &= canvas == null || canvas.enabled;
         }
         Button button = target.GetComponent<Button>();
         if (button != null && button.interactable && shown)
