@@ -365,6 +365,7 @@ namespace UnityEngine
                 body.velocity = body.velocity * Math.Max(0f, 1f - body.drag * step);
             }
             SphereCollider[] colliders = Object.FindObjectsOfType<SphereCollider>().Where(c => c.enabled).ToArray();
+            bool[] bodies = colliders.Select(c => c.GetComponent<Rigidbody>() != null).ToArray();
             HashSet<(int, int)> touching = new HashSet<(int, int)>();
             for (int i = 0; i < colliders.Length; i++)
             {
@@ -375,7 +376,7 @@ namespace UnityEngine
                     int low = Math.Min(a.gameObject.layer, b.gameObject.layer);
                     int high = Math.Max(a.gameObject.layer, b.gameObject.layer);
                     if (_IgnoredLayers.Contains((low, high))
-                        || (a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null)
+                        || !(bodies[i] || bodies[j])
                         || Vector3.Distance(a.transform.position, b.transform.position) >= a.radius + b.radius)
                     {
                         continue;
