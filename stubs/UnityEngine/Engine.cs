@@ -190,10 +190,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.Where(go => !go._Awoken).ToList())
             {
                 go._Awoken = true;
-                foreach (MonoBehaviour b in go._Components.OfType<MonoBehaviour>().ToList())
-                {
-                    Send(b, "Awake");
-                }
+                SendToObject(go, "Awake", null);
             }
         }
 
