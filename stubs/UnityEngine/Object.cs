@@ -68,7 +68,7 @@ namespace UnityEngine
             {
                 foreach (Component c in go._Components)
                 {
-                    if (c is T t && !c._Destroyed)
+                    if (c is T t)
                     {
                         found.Add(t);
                     }
