@@ -103,7 +103,7 @@ public static class Program
             + (animator.GetBool("Droite") ? " right" : "") + ", camera at " + Camera.main.transform.position);
         Transform group = rooms._RoomContainer.transform.GetChild(rooms._RoomIndex).GetChild(1);
         Console.WriteLine("Monsters in room " + rooms._RoomIndex + ": " + string.Join(", ", group.Cast<Transform>().Select(m =>
-            m.name + " at " + m.position + (m.GetComponent<LifeManager>() == null ? "" : " life " + m.GetComponent<LifeManager>()._Life)
+            m.name + " at " + m.position + (m.GetComponent<LifeManager>() is LifeManager life ? " life " + life._Life : "")
             + (m.GetComponentInChildren<SpriteRenderer>()?.color.Equals(Color.red) == true ? " red" : "")
             + (m.GetComponent<OpponentBehaviour>()?.Stunned == true ? " stunned" : ""))));
         Console.WriteLine("Flying: " + string.Join(", ", Object.FindObjectsOfType<ProjectileBehaviour>().Select(p => p.transform)
