@@ -264,12 +264,12 @@ public class LifeManager: MonoBehaviour {
 		_PoisonParticles.transform.Rotate(-90, 0, 0);
 		_PoisonParticles.transform.SetParent(transform);
 		int i = 0;
-		// Four ticks, one per second, each scaled by both poison and player damage percentages.
+		// Four ticks, one per second, each scaled by the poison percentage and the player's damage bonus.
 		while (i < 4)
 		{
 			i++;
 			yield return new WaitForSeconds(1);
-			ChangeLife(CharacterStats._Stats._PoisonDamages / 100 * (CharacterStats._Stats._PLayerDamages / 100) *
+			ChangeLife(CharacterStats._Stats._PoisonDamages / 100 * (1 + CharacterStats._Stats._PLayerDamages / 100) *
 				       -BaseDamages);
 		}
 

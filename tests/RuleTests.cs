@@ -117,9 +117,9 @@ public class RuleTests : Play
         Assert.True(melee.GetComponent<OpponentBehaviour>().Stunned);
         Frames(51);
         Assert.False(melee.GetComponent<OpponentBehaviour>().Stunned);
-        Assert.Equal(650, life._Life);
+        Assert.Equal(600, life._Life);
         Frames(150);
-        Assert.Equal(500, life._Life);
+        Assert.Equal(300, life._Life);
 
         stats._KOChance = 100;
         AudioSource.played.Clear();
