@@ -97,7 +97,11 @@ public class SacrificeManager: MonoBehaviour {
 
 	public void AddObject(int Value)
 	{
-		SetObject(Value, ActiveRow, GetFirstEmptyButton(ActiveRow));
+		int RowButton = GetFirstEmptyButton(ActiveRow);
+		// In a full row the item in the fifth slot goes back to the inventory before it is replaced.
+		if (Rows[ActiveRow]._Buttons[RowButton].Value != 0)
+			_InventoryManager._Inventory[Rows[ActiveRow]._Buttons[RowButton].Value]++;
+		SetObject(Value, ActiveRow, RowButton);
 	}
 
 	public int GetFirstEmptyButton(int _Row)

@@ -70,6 +70,7 @@ public class RuleTests : Play
             Offer(0, item);
         }
         Assert.Equal(new[] { 1, 2, 3, 4, 6 }, Altar.Rows[0]._Buttons.Select(b => b.Value));
+        Assert.Equal(1, Inventory._Inventory[5]);
         Game.Click("Inventory/Altar/0/2");
         Assert.Equal(1, Inventory._Inventory[2]);
         Assert.Equal(0, Altar.Rows[0]._Buttons[1].Value);
