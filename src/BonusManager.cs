@@ -60,8 +60,8 @@ public class BonusManager : MonoBehaviour
             _RoomUpgradeCount++;
             _RoomToNextUpgrade = _roomCount[_RoomUpgradeCount];
             List<int> _possibleBonus = new List<int>(); ;
-            // Candidates are the nonzero entries of all five slots.
-            for (int i = 0; i < _Bonuses.Length; i++)
+            // Candidates are the nonzero BonusN indices of slots 1 to 4; slot 0 is the weapon value.
+            for (int i = 1; i < _Bonuses.Length; i++)
             {
                 if (_Bonuses[i] != 0)
                 {

@@ -54,9 +54,11 @@ public class RuleTests : Play
         Assert.Equal(new[] { 7 }, manager._BonusesPermanents);
         Assert.Equal(0.5, CharacterStats._Stats._KnockbackResist, 3);
         Assert.Equal("15 rooms unitl next upgrade", Label("RoomDebug"));
+        manager._Bonuses = new[] { 13, 0, 0, 0, 0 };
         manager._RoomToNextUpgrade = 0;
         Frames(1);
         Assert.Equal(25, manager._RoomToNextUpgrade);
+        Assert.Equal(new[] { 7 }, manager._BonusesPermanents);
     }
 
     [Fact]
