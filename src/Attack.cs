@@ -17,8 +17,7 @@ public class Attack : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-        // _CanAttack is read only once, so holding several arrow keys fires one attack per held
-        // key in the same frame, each overwriting the look direction.
+        // One attack a frame: with several arrow keys held, the first in this order is used.
         if (_CanAttack)
         {
             if (Input.GetKey(KeyCode.UpArrow))
@@ -26,17 +25,17 @@ public class Attack : MonoBehaviour
                 _LookDirection = LOOKDIRECTION.UP;
                 AttackWithWeapon();
             }
-            if (Input.GetKey(KeyCode.DownArrow))
+            else if (Input.GetKey(KeyCode.DownArrow))
             {
                 _LookDirection = LOOKDIRECTION.DOWN;
                 AttackWithWeapon();
             }
-            if (Input.GetKey(KeyCode.LeftArrow))
+            else if (Input.GetKey(KeyCode.LeftArrow))
             {
                 _LookDirection = LOOKDIRECTION.LEFT;
                 AttackWithWeapon();
             }
-            if (Input.GetKey(KeyCode.RightArrow))
+            else if (Input.GetKey(KeyCode.RightArrow))
             {
                 _LookDirection = LOOKDIRECTION.RIGHT;
                 AttackWithWeapon();
