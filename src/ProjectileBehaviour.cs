@@ -26,7 +26,7 @@ public class ProjectileBehaviour: MonoBehaviour {
 			return;
 		Destroy(gameObject);
 	}
-	void OnColliderEnter(Collision _Coll)
+	void OnCollisionEnter(Collision _Coll)
 	{
 		if (_Coll.transform.tag == "Ennemi")
 			return;
