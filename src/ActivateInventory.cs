@@ -10,7 +10,7 @@ public class ActivateInventory : MonoBehaviour
 	{
 		// Searches by name, so the scene must hold an object called "Inventory" with a Canvas; its
 		// starting visibility sets the initial toggle state.
-		_InventoryCanvas = GameObject.Find("Inventory").gameObject;
+		_InventoryCanvas = GameObject.Find("Inventory");
 		_InventoryActive = _InventoryCanvas.GetComponent<Canvas>().enabled;
 	}
 	

@@ -59,7 +59,7 @@ public class BonusManager : MonoBehaviour
             _roomCount.Add(_roomCount[_roomCount.Count-1] + _roomCount[_roomCount.Count - 2]);
             _RoomUpgradeCount++;
             _RoomToNextUpgrade = _roomCount[_RoomUpgradeCount];
-            List<int> _possibleBonus = new List<int>(); ;
+            List<int> _possibleBonus = new List<int>();
             // Candidates are the nonzero BonusN indices of slots 1 to 4; slot 0 is the weapon value.
             for (int i = 1; i < _Bonuses.Length; i++)
             {
