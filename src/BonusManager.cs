@@ -124,9 +124,8 @@ public class BonusManager : MonoBehaviour
         _TempBonus.text = string.Empty;
         SetWeapon(_Bonuses[0]);
         AddText("Temporary Bonuses : ", true);
-        // Starts at 1 because slot 0 was handled by SetWeapon, and stops at 5 to match the array
-        // length.
-        for (int i = 1; i < 5; i++)
+        // Starts at 1 because slot 0 was handled by SetWeapon.
+        for (int i = 1; i < _Bonuses.Length; i++)
         {
             SetBonuses(_Bonuses[i]);
         }
