@@ -43,23 +43,23 @@ public class InventoryManager : MonoBehaviour
     /// </summary>
     public int GetObjectIndex(GameObject Target)
     {
-        int k = 0;
-        int u = 0;
+        int row = 0;
+        int slot = 0;
         int amount = RowsContainer.GetChild(0).childCount;
         foreach (Transform L in RowsContainer)
         {
             foreach (Transform T in L)
             {
-                u++;
+                slot++;
                 if (T == Target.transform.parent)
                 {
-                    return (u + k * amount);
+                    return (slot + row * amount);
                 }
             }
-            u = 0;
-            k++;
+            slot = 0;
+            row++;
         }
-        print(k);
+        print(row);
         return 0;
     }
 
@@ -76,21 +76,21 @@ public class InventoryManager : MonoBehaviour
     /// </summary>
     public Text GetText(int ID)
     {
-        int k = 0;
-        int u = 0;
+        int row = 0;
+        int slot = 0;
         int amount = RowsContainer.GetChild(0).childCount;
         foreach (Transform L in RowsContainer)
         {
             foreach (Transform t in L)
             {
-                u++;
-                if (u + k * amount == ID)
+                slot++;
+                if (slot + row * amount == ID)
                 {
                     return t.Find("Text").GetComponent<Text>();
                 }
             }
-            u = 0;
-            k++;
+            slot = 0;
+            row++;
         }
         return null;
     }
