@@ -115,10 +115,10 @@ public class LifeManager: MonoBehaviour {
 				return;
 
 			// On verifie si un coup critique est porté
-			float x = 1;
+			float _CritMultiplier = 1;
 			if (Random.Range(0, 100) < CharacterStats._Stats._CriticalHitChance)
 			{
-				x = 1.5f;
+				_CritMultiplier = 1.5f;
 				
 				GameObject crit = (GameObject) Instantiate(Resources.Load("CritDamage"), transform.position,
 					Quaternion.identity);
@@ -126,7 +126,7 @@ public class LifeManager: MonoBehaviour {
 			}
 
 			// On ajoute la perte de vie à notre vie avec le bonus du joueur
-			ChangeLife(-BaseDamages * (1 + CharacterStats._Stats._PLayerDamages / 100) * x);
+			ChangeLife(-BaseDamages * (1 + CharacterStats._Stats._PLayerDamages / 100) * _CritMultiplier);
 
 			// Lance l'anim de hit et d'invincibility
 			GetHit(_PlayerTr.position);
@@ -164,17 +164,17 @@ public class LifeManager: MonoBehaviour {
 
 		// On calcule le knockback dans une direction
 		Vector3 _Dir = transform.position - Origin;
-		float   _K   = 1;
+		float   _Knockback = 1;
 
 		if (tag == "Player")
 		{
 			// The resist curve output is scaled up by the room factor, so later rooms push the
 			// player harder.
-			_K *= _KnockBackResist.Evaluate(CharacterStats._Stats._KnockbackResist) * (1 + ( GetComponent<ChangeRoom>()._RoomIndex * CharacterStats._Stats._MonsterStatIncreasePerRoom));
+			_Knockback *= _KnockBackResist.Evaluate(CharacterStats._Stats._KnockbackResist) * (1 + ( GetComponent<ChangeRoom>()._RoomIndex * CharacterStats._Stats._MonsterStatIncreasePerRoom));
 			PlaySound._PlaySound.PlayOneSound("coup");
 		} else
 		{
-			_K = CharacterStats._Stats._Knockback;
+			_Knockback = CharacterStats._Stats._Knockback;
 
 			// Poison
 			Poison();
@@ -214,7 +214,7 @@ public class LifeManager: MonoBehaviour {
 			PlaySound._PlaySound.PlayOneSound(_sound);
 		}
 		// On le knockback
-		_Rigidbody.AddForce(_Dir.normalized * 1000 * _K, ForceMode.Acceleration);
+		_Rigidbody.AddForce(_Dir.normalized * 1000 * _Knockback, ForceMode.Acceleration);
 
 		
 	}

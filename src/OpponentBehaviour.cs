@@ -121,9 +121,9 @@ public class OpponentBehaviour: MonoBehaviour {
 	IEnumerator wait()
 	{
 		_Cooldown = true;
-		float _M = Random.Range(.8f, 1.2f);
+		float _RandomFactor = Random.Range(.8f, 1.2f);
 		yield return new WaitForSeconds(
-			_CooldownTime * (1 + _Player.GetComponent <ChangeRoom>()._RoomIndex * CharacterStats._Stats._MonsterStatIncreasePerRoom) * _M);
+			_CooldownTime * (1 + _Player.GetComponent <ChangeRoom>()._RoomIndex * CharacterStats._Stats._MonsterStatIncreasePerRoom) * _RandomFactor);
 		_Cooldown = false;
 	}
 }

@@ -81,10 +81,10 @@ public class SacrificeManager: MonoBehaviour {
 
 	public void UpdateAddition(int Row)
 	{
-		int x = 0;
+		int Sum = 0;
 		for (int i = 0; i < 5; i ++)
 		{
-			x += Rows[Row]._Buttons[i].Value;
+			Sum += Rows[Row]._Buttons[i].Value;
 		}
 
 		// The last child of a row shows the sum of its slot values.
@@ -92,7 +92,7 @@ public class SacrificeManager: MonoBehaviour {
 			GetChild(Row).
 			GetChild(transform.GetChild(Row).childCount - 1).
 			GetComponent <Text>().
-			text = x.ToString();
+			text = Sum.ToString();
 	}
 
 	public void AddObject(int Value)
