@@ -28,8 +28,8 @@ public class ChangeRoom : MonoBehaviour
     {
         // Moves one unit per frame toward the current room, so the camera's speed depends on frame
         // rate.
-        Vector3 TargetPos = _RoomContainer.transform.GetChild(_RoomIndex).position - _CamContainer.position;
-        _CamContainer.position += TargetPos.normalized;
+        Vector3 ToTarget = _RoomContainer.transform.GetChild(_RoomIndex).position - _CamContainer.position;
+        _CamContainer.position += ToTarget.normalized;
         // Snaps once within one unit so the fixed step cannot overshoot and jitter around the
         // target.
         if (Vector3.Distance(_CamContainer.position, _RoomContainer.transform.GetChild(_RoomIndex).position) < 1f)

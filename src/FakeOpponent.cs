@@ -12,13 +12,13 @@ public class FakeOpponent : MonoBehaviour
         {
             // The enemy is placed at y = 0 and takes this object's parent, so ChangeRoom counts it
             // among the room's enemies.
-            GameObject EnnemyPrefab = Instantiate(Resources.Load("Ennemi CAC"), new Vector3(transform.position.x, 0f, transform.position.z), Quaternion.identity) as GameObject;
-            EnnemyPrefab.transform.SetParent(transform.parent);
+            GameObject Ennemy = Instantiate(Resources.Load("Ennemi CAC"), new Vector3(transform.position.x, 0f, transform.position.z), Quaternion.identity) as GameObject;
+            Ennemy.transform.SetParent(transform.parent);
         }
         else
         {
-            GameObject EnnemyPrefab = Instantiate(Resources.Load("Ennemi Distance"), new Vector3(transform.position.x, 0f, transform.position.z), Quaternion.identity) as GameObject;
-            EnnemyPrefab.transform.SetParent(transform.parent);
+            GameObject Ennemy = Instantiate(Resources.Load("Ennemi Distance"), new Vector3(transform.position.x, 0f, transform.position.z), Quaternion.identity) as GameObject;
+            Ennemy.transform.SetParent(transform.parent);
         }
         // Destroy is deferred to the end of the frame, so the parent never briefly has zero
         // children.
