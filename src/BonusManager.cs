@@ -19,7 +19,7 @@ public class BonusManager : MonoBehaviour
     /// Each entry is the number of rooms between two permanent upgrades. The list stays one entry
     /// ahead of _RoomUpgradeCount.
     /// </summary>
-    private List<int> _roomCount = new List<int>();
+    private List<int> _roomsBetweenUpgrades = new List<int>();
     public int _RoomToNextUpgrade = 10;
 
     private void Awake()
@@ -27,8 +27,8 @@ public class BonusManager : MonoBehaviour
         Singleton();
         // Two seeds are required because Update sums the last two entries. The gaps come out as
         // 10, 15, 25, 40, 65.
-        _roomCount.Add(10);
-        _roomCount.Add(15);
+        _roomsBetweenUpgrades.Add(10);
+        _roomsBetweenUpgrades.Add(15);
     }
 
     private void Singleton()
@@ -56,9 +56,9 @@ public class BonusManager : MonoBehaviour
         {
             // Example: with [10, 15], this appends 25. The count becomes 1, and the next wait is
             // 15 rooms.
-            _roomCount.Add(_roomCount[_roomCount.Count-1] + _roomCount[_roomCount.Count - 2]);
+            _roomsBetweenUpgrades.Add(_roomsBetweenUpgrades[_roomsBetweenUpgrades.Count-1] + _roomsBetweenUpgrades[_roomsBetweenUpgrades.Count - 2]);
             _RoomUpgradeCount++;
-            _RoomToNextUpgrade = _roomCount[_RoomUpgradeCount];
+            _RoomToNextUpgrade = _roomsBetweenUpgrades[_RoomUpgradeCount];
             List<int> _possibleBonus = new List<int>();
             // Candidates are the nonzero BonusN indices of slots 1 to 4; slot 0 is the weapon value.
             for (int i = 1; i < _Bonuses.Length; i++)
